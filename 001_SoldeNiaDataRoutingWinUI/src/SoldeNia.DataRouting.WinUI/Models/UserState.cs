@@ -1,6 +1,6 @@
 using System.Collections.ObjectModel;
 using CommunityToolkit.Mvvm.ComponentModel;
-using Microsoft.Graph;
+using Microsoft.Graph.Models;
 using SoldeNia.Standard.Models;
 
 namespace SoldeNia.DataRouting.WinUI.Models;

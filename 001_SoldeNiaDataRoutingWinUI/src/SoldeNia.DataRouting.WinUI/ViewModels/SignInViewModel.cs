@@ -95,8 +95,7 @@ public class SignInViewModel : ObservableRecipient, INavigationAware
 
     public void OnNavigatedFrom()
     {
-        signInService.IsSignedInChanged -= SignInService_IsSignedInChanged;
-        hubConnection.IsConnectedChanged -= Hub_IsConnectedChanged;
+        // Shared by the pages: it keeps listening when the Sign in page is left.
     }
 
     public void OnNavigatedTo(object parameter)

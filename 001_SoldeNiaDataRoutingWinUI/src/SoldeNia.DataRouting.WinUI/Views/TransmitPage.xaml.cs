@@ -1,8 +1,11 @@
 using System;
+using System.IO;
 using System.Linq;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using SoldeNia.DataRouting.WinUI.ViewModels;
+using Windows.Storage.Pickers;
+using WinRT.Interop;
 
 namespace SoldeNia.DataRouting.WinUI.Views
 {
@@ -29,9 +32,23 @@ namespace SoldeNia.DataRouting.WinUI.Views
             SignInViewModel.GetPresentations((e.AddedItems[0] as Tuple<string, string>).Item1);
         }
 
-        private void LogToFileChanged(object sender, RoutedEventArgs e)
+        private async void LogToFileChanged(object sender, RoutedEventArgs e)
         {
+            if (!ViewModel.LogToFile || ViewModel.LogFolder is not null)
+            {
+                return;
+            }
 
+            var picker = new FolderPicker();
+            picker.FileTypeFilter.Add("*");
+            InitializeWithWindow.Initialize(picker, WindowNative.GetWindowHandle(App.MainWindow));
+            var folder = await picker.PickSingleFolderAsync();
+            if (folder is null)
+            {
+                ViewModel.LogToFile = false;
+                return;
+            }
+            ViewModel.LogFolder = new DirectoryInfo(folder.Path);
         }
     }
 }

@@ -1,0 +1,6 @@
+namespace SoldeNia.DataRouting.WinUI.Contracts.Services;
+
+public interface IActivationService
+{
+    Task ActivateAsync(object activationArgs);
+}

@@ -1,0 +1,6 @@
+namespace SoldeNia.DataRouting.WinUI.Contracts.Services;
+
+public interface IPageService
+{
+    Type GetPageType(string key);
+}
