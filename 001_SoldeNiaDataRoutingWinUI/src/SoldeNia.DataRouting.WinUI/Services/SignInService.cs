@@ -30,7 +30,7 @@ public class SignInService : IAccessTokenProvider
                 .WithRedirectUri("http://localhost")
                 .Build();
         }
-        graph = new GraphServiceClient(new BaseBearerTokenAuthenticationProvider(this));
+        graph = new GraphServiceClient(new BaseBearerTokenAuthenticationProvider(this), configuration["Graph:BaseUrl"]);
     }
 
     public event EventHandler<bool>? IsSignedInChanged;
@@ -52,7 +52,8 @@ public class SignInService : IAccessTokenProvider
 
     public async Task SignIn()
     {
-        IsSignedIn = await AcquireTokenAsync(interactive: true) is not null;
+        // Without a ClientId there is no MSAL: the stand-in cloud answers for Graph and asks for no token.
+        IsSignedIn = client is null || await AcquireTokenAsync(interactive: true) is not null;
     }
 
     public async Task SignOut()
