@@ -26,10 +26,10 @@ public class RecordTests
     [Fact]
     public void OperationRecordReadsItsFourFields()
     {
-        Assert.True(OperationRecord.TryParse("2025-01-17 05:22:51,DataHub,Connected,42", out var record));
+        Assert.True(OperationRecord.TryParse(new OperationRecord(new DateTime(2025, 1, 17, 5, 22, 51), "DataHub", "Sent", "$GPRMC,42").ToString(), out var record));
 
         Assert.Equal(new DateTime(2025, 1, 17, 5, 22, 51), record!.Timestamp);
-        Assert.Equal(("DataHub", "Connected", "42"), (record.Service, record.Description, record.Data));
+        Assert.Equal(("DataHub", "Sent", "$GPRMC,42"), (record.Service, record.Description, record.Data));
     }
 
     [Fact]

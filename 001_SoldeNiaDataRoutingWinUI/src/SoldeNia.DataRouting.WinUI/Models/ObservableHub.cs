@@ -36,7 +36,14 @@ public class ObservableHub : ObservableRecipient
         }
 
         IsConnected = null;
-        await hubConnection.StartAsync();
+        try
+        {
+            await hubConnection.StartAsync();
+        }
+        catch (Exception)
+        {
+            // The hub could not be reached: the connection stays disconnected.
+        }
         IsConnected = hubConnection.State == HubConnectionState.Connected;
     }
     public async Task Disconnect()

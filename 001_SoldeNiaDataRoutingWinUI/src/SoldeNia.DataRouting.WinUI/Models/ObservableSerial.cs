@@ -115,7 +115,15 @@ public class ObservableSerial : ObservableRecipient, IDataSender, IDataReceiver
         }
         catch (Exception error)
         {
-            EventLog.WriteEntry("SoldeNia.ObservableSerial", error.Message, EventLogEntryType.Error);
+            try
+            {
+                EventLog.WriteEntry("SoldeNia.ObservableSerial", error.Message, EventLogEntryType.Error);
+            }
+            catch (Exception)
+            {
+                // The event source is not registered, and registering it needs administrator rights.
+            }
+            return;
         }
 
         DataReceived?.Invoke(this, data);

@@ -101,7 +101,7 @@ public class SignInService : IAccessTokenProvider
     }
 
     public async Task<string> GetAuthorizationTokenAsync(Uri uri, Dictionary<string, object>? additionalAuthenticationContext = null, CancellationToken cancellationToken = default)
-        => await AcquireTokenAsync(interactive: false) ?? string.Empty;
+        => AllowedHostsValidator.IsUrlHostValid(uri) ? await AcquireTokenAsync(interactive: false) ?? string.Empty : string.Empty;
 
     private async Task<string?> AcquireTokenAsync(bool interactive)
     {

@@ -33,6 +33,13 @@ public class SignalRSendingService : IDataSender
 
     private async void Receiver_DataReceived(object? sender, string e)
     {
-        await SendAsync(e);
+        try
+        {
+            await SendAsync(e);
+        }
+        catch (Exception)
+        {
+            // The hub connection dropped: like a line that arrives while disconnected, this one is not sent.
+        }
     }
 }

@@ -19,7 +19,7 @@ namespace SoldeNia.Core.OperationsLog
 
         public static bool TryParse(string line, out OperationRecord? record)
         {
-            var match = Regex.Match(line, "([^,]*),(?:([^,]*),)?(?:([^,]*),)?(?:([^,]*))?");
+            var match = Regex.Match(line, "([^,]*),(?:([^,]*),)?(?:([^,]*),)?(?:(.*))?");
 
             if (match.Success)
             {
