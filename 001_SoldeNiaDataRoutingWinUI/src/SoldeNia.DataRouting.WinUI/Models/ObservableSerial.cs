@@ -55,7 +55,7 @@ public class ObservableSerial : ObservableRecipient, IDataSender, IDataReceiver
             }
         }
     }
-    public RelayCommand ResfreshPortsCmd => refreshPortsCmd ??= new RelayCommand(RefreshPorts);
+    public RelayCommand RefreshPortsCmd => refreshPortsCmd ??= new RelayCommand(RefreshPorts);
     public void Close()
     {
         serial.Close();
