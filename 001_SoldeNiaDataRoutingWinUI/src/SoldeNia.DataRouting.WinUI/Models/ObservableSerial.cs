@@ -91,7 +91,7 @@ public class ObservableSerial : ObservableRecipient, IDataSender, IDataReceiver
         {
             return Task.CompletedTask;
         }
-        serial.WriteLine(data.ToString());
+        serial.WriteLine(data);
         return Task.CompletedTask;
     }
 

@@ -61,7 +61,7 @@ public class ReceiveViewModel : ObservableRecipient, INavigationAware
                 }
                 else
                 {
-                    return Sender.Port > 0 && Sender.Port <= 65535;
+                    return Sender.Port > 0 && Sender.Port <= IPEndPoint.MaxPort;
                 }
             }
             return false;
